@@ -121,7 +121,7 @@ public class DinkiAI : AIBase
     void CalcTarget()
     {
 
-        if (m_CurrPhase == Phase.chase)
+        if (m_CurrPhase == Phase.Chase)
         {
             MoveAsRed(Ceil.MoveSide.down, Ceil.MoveSide.left, Ceil.MoveSide.right, Ceil.MoveSide.up);
         }

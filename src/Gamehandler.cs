@@ -11,6 +11,10 @@ using System.Text;
 public class Gamehandler : MonoBehaviour
 {
     private const float TIME_ACC_UPDATE = 0.2f;
+    /// <summary>
+    /// Edge of one map grid cell, in a map's local units.
+    /// </summary>
+    internal const float rel_one_ceil = 20f;
 
     [SerializeField]
     int m_CurrVersion = 1;
@@ -332,6 +336,13 @@ public class Gamehandler : MonoBehaviour
                 
             }
         }
+    }
+    /// <summary>
+    /// Sent by the main menu (its Tutorial button gives 0): starts that map as a level item does.
+    /// </summary>
+    void OnMapSelectFromMenu(int prm)
+    {
+        NewGame(prm.ToString());
     }
     /// <summary>
     /// Keys are zero-padded to three digits, e.g. idx 7 gives "MAP_DATA_007". Scores only ever

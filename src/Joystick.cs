@@ -215,7 +215,7 @@ public class Joystick : MonoBehaviour
   #region Инициализация ивентов
   void OnAccelSwitch(object sender, EventArgs e)
     {
-      
+      Gamehandler.This.m_Settings.m_accel = (bool)sender;
     }
 
     // Use this for initialization

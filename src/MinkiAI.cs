@@ -122,7 +122,7 @@ public class MinkiAI : AIBase
     void CalcTarget()
     {
 
-        if (m_CurrPhase == Phase.chase)
+        if (m_CurrPhase == Phase.Chase)
         {
             MoveAsRed(Ceil.MoveSide.down, Ceil.MoveSide.left, Ceil.MoveSide.right, Ceil.MoveSide.up);
         }

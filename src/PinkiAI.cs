@@ -137,7 +137,7 @@ public class PinkiAI : AIBase
     void CalcTarget()
     {
 
-        if (m_CurrPhase == Phase.chase)
+        if (m_CurrPhase == Phase.Chase)
         {
             MoveAsRed(Ceil.MoveSide.down, Ceil.MoveSide.left, Ceil.MoveSide.right, Ceil.MoveSide.up);
         }

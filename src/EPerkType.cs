@@ -1,0 +1,7 @@
+public enum EPerkType
+{
+    none,
+    invulnerability,
+    life_death,
+    invulnerability_life_death
+}

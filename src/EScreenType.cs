@@ -1,0 +1,7 @@
+public enum EScreenType
+{
+    map,
+    galery,
+    death,
+    win
+}

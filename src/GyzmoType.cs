@@ -1,0 +1,5 @@
+public enum GyzmoType
+{
+    Sphere,
+    Box
+}
