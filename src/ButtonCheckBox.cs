@@ -89,9 +89,9 @@ public class ButtonCheckBox : MonoBehaviour
         if (m_Old.eventReceiver != null)
         {
             Debug.Log("--------------------- "+m_Old.FunctionCall+" "+m_Old.eventReceiver.name);
-            // The click is forwarded to the old receiver so the button's normal action still
-            // happens.
-            m_Old.eventReceiver.SendMessage(m_Old.FunctionCall, SendMessageOptions.DontRequireReceiver);
+            // The click is forwarded to the old receiver, with the checkbox as its handler takes
+            // it, so the button's normal action still happens.
+            m_Old.eventReceiver.SendMessage(m_Old.FunctionCall, m_Button, SendMessageOptions.DontRequireReceiver);
         }
     }
 
