@@ -29,8 +29,6 @@ namespace UnityEngine
             set { s_PrefsFile = value; PlayerPrefs.Load(); }
         }
 
-        public static IEnumerable<GameObject> Roots { get { return s_Roots.ToArray(); } }
-
         class Routine
         {
             public MonoBehaviour owner;
@@ -42,7 +40,6 @@ namespace UnityEngine
         #region input
         public static void SetMouse(Vector3 position, bool pressed) { Input.s_MousePosition = position; Input.s_Mouse = pressed; }
         public static void SetAcceleration(Vector3 acceleration) { Input.s_Acceleration = acceleration; }
-        public static void SetTouchCount(int count) { Input.s_TouchCount = count; }
         #endregion
 
         /// <summary>Runs one frame: Start, Update, coroutines, LateUpdate, then the deferred destroys.</summary>
@@ -80,7 +77,6 @@ namespace UnityEngine
             Time.frameCount = 0;
             SetMouse(Vector3.zero, false);
             SetAcceleration(Vector3.zero);
-            SetTouchCount(0);
         }
 
         static bool IsLive(Behaviour b) { return !b.m_Destroyed && b.enabled && b.gameObject.activeInHierarchy; }

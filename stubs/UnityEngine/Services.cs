@@ -17,11 +17,11 @@ namespace UnityEngine
     {
         internal static Vector3 s_MousePosition, s_Acceleration;
         internal static bool s_Mouse;
-        internal static int s_TouchCount;
         public static bool multiTouchEnabled;
         public static Vector3 mousePosition { get { return s_MousePosition; } }
         public static Vector3 acceleration { get { return s_Acceleration; } }
-        public static int touchCount { get { return s_TouchCount; } }
+        /// <summary>A press of the host's pointer is a touch.</summary>
+        public static int touchCount { get { return s_Mouse ? 1 : 0; } }
         public static bool GetMouseButton(int button) { return button == 0 && s_Mouse; }
     }
 
