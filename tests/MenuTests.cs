@@ -72,6 +72,7 @@ public class MenuTests
         object gyro = null;
         MainMenuHandler.m_OnAccelSwitch = (s, e) => gyro = s;
         GameScene.Boot();
+        Assert.True(Gamehandler.This.m_Settings.m_accel);
         Assert.True(MoveObj.MPause);
         Assert.Equal(0.5f, GameScene.Get<UISlider>("Flip").sliderValue);
         Assert.Equal("50", GameScene.Get<UILabel>("Flip").text);

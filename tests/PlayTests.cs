@@ -119,8 +119,9 @@ public class PlayTests
         Still();
         Assert.Equal("{ 14 , 9 }", Cell(Map.m_Pacman));
 
-        // With the gyro switch on, a drag does nothing and the tilt steers.
-        game.m_Settings.m_accel = true;
+        // The gyro switch turned on (the main menu hands it to the joystick): a drag does nothing
+        // and the tilt steers.
+        MainMenuHandler.m_OnAccelSwitch(true, null);
         Host.Drag(60, 0);
         Still();
         Assert.Equal("{ 14 , 9 }", Cell(Map.m_Pacman));
