@@ -52,6 +52,11 @@ static class GameScene
         return go.GetComponent<T>();
     }
 
+    public static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
     public static void NoErrors()
     {
         Assert.Empty(EngineLoop.Errors);

@@ -13,8 +13,6 @@ public class MenuTests
         for (int i = 0; i < records.Length; i++) PlayerPrefs.SetString("MAP_DATA_" + i.ToString("000"), records[i]);
     }
 
-    static bool Shown(string name) { return GameObject.Find(name) != null; }
-
     /// <summary>The object at "Screen/child/path" under a shown screen.</summary>
     static GameObject At(string path)
     {
@@ -46,7 +44,7 @@ public class MenuTests
         Assert.Equal("map_1#0#0#0#0", PlayerPrefs.GetString("MAP_DATA_001"));
         Assert.Equal(1, PlayerPrefs.GetInt("VERSION"));
         Assert.Equal(1, PlayerPrefs.GetInt("INITED"));
-        Assert.True(Shown("GUIMainMenu(Clone)"));
+        Assert.True(GameScene.Shown("GUIMainMenu(Clone)"));
         Assert.Equal("Play", GameScene.Get<UILabel>("Play").text);
         GameScene.NoErrors();
     }
@@ -87,8 +85,8 @@ public class MenuTests
         Assert.Equal(false, gyro);
 
         Assert.True(Host.Click("Play"));
-        Assert.False(Shown("GUIMainMenu(Clone)"));
-        Assert.True(Shown("MapMenu(Clone)"));
+        Assert.False(GameScene.Shown("GUIMainMenu(Clone)"));
+        Assert.True(GameScene.Shown("MapMenu(Clone)"));
         Assert.False(MoveObj.MPause);
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("flip"));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("dir"));
@@ -102,10 +100,10 @@ public class MenuTests
     {
         Gamehandler game = GameScene.Start();
         Assert.True(Host.Click("Tutorial"));
-        Assert.False(Shown("GUIMainMenu(Clone)"));
+        Assert.False(GameScene.Shown("GUIMainMenu(Clone)"));
         Assert.Equal(0, game.m_CurrSceneIndex);
         Assert.Equal("map_0(Clone)", game.m_CurrScene.name);
-        Assert.True(Shown("TutorPopup"));
+        Assert.True(GameScene.Shown("TutorPopup"));
         GameScene.NoErrors();
     }
 
@@ -115,8 +113,8 @@ public class MenuTests
         Gamehandler game = GameScene.Start();
         Host.Click("Settings");
         Host.Frames(30);
-        Assert.True(Shown("GUISettingsMain(Clone)"));
-        Assert.True(Shown("GUIMainMenu(Clone)"));
+        Assert.True(GameScene.Shown("GUISettingsMain(Clone)"));
+        Assert.True(GameScene.Shown("GUIMainMenu(Clone)"));
 
         Host.Click("Music");
         Host.Click("Sound");
@@ -139,8 +137,8 @@ public class MenuTests
 
         game.PauseShow(false);
         Host.Click("Close");
-        Assert.False(Shown("GUISettingsMain(Clone)"));
-        Assert.True(Shown("PauseBtn"));
+        Assert.False(GameScene.Shown("GUISettingsMain(Clone)"));
+        Assert.True(GameScene.Shown("PauseBtn"));
         GameScene.NoErrors();
     }
 
@@ -168,20 +166,20 @@ public class MenuTests
         Assert.True(game.m_AudioSrc.isPlaying);
         Assert.Equal("Frame/map", GameScene.Get<UITexture>("Frame").TextureName);
         Assert.True(At("MapMenu(Clone)/Level2/Lock").activeSelf);
-        Assert.False(Shown("HardMode"));
+        Assert.False(GameScene.Shown("HardMode"));
 
         Assert.True(Host.Click("Level1"));
-        Assert.True(Shown("GUILevelMenu(Clone)"));
+        Assert.True(GameScene.Shown("GUILevelMenu(Clone)"));
         Assert.False(At("MapMenu(Clone)/800/Back").activeSelf);
         Assert.True(Host.Click("Back"));
-        Assert.False(Shown("GUILevelMenu(Clone)"));
+        Assert.False(GameScene.Shown("GUILevelMenu(Clone)"));
         Assert.True(At("MapMenu(Clone)/800/Back").activeSelf);
 
         Assert.True(Host.Click("Back"));
-        Assert.True(Shown("MapMenu(Clone)"));
+        Assert.True(GameScene.Shown("MapMenu(Clone)"));
         Host.Frames(30);
-        Assert.False(Shown("MapMenu(Clone)"));
-        Assert.True(Shown("GUIMainMenu(Clone)"));
+        Assert.False(GameScene.Shown("MapMenu(Clone)"));
+        Assert.True(GameScene.Shown("GUIMainMenu(Clone)"));
         GameScene.NoErrors();
     }
 
@@ -223,8 +221,8 @@ public class MenuTests
         Assert.Equal(3, game.m_CurrSceneIndex);
         Assert.Equal("SceneParent", game.m_CurrScene.transform.parent.name);
         Assert.Equal("level_1", game.m_AudioSrc.clip.name);
-        Assert.False(Shown("GUILevelMenu(Clone)"));
-        Assert.False(Shown("MapMenu(Clone)"));
+        Assert.False(GameScene.Shown("GUILevelMenu(Clone)"));
+        Assert.False(GameScene.Shown("MapMenu(Clone)"));
         GameScene.NoErrors();
     }
 
@@ -257,12 +255,12 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("OPEN_LEVELS"));
 
         Host.Frames(170);
-        Assert.True(Shown("Picture"));
+        Assert.True(GameScene.Shown("Picture"));
         Host.Frames(15);
-        Assert.False(Shown("Picture"));
-        Assert.True(Shown("GUIWin(Clone)"));
+        Assert.False(GameScene.Shown("Picture"));
+        Assert.True(GameScene.Shown("GUIWin(Clone)"));
         Host.Frames(120);
-        Assert.False(Shown("GUIWin(Clone)"));
+        Assert.False(GameScene.Shown("GUIWin(Clone)"));
         Assert.Equal(9, game.m_CurrSceneIndex);
         Assert.Equal("map_1(Clone)", game.m_CurrScene.name);
         Assert.Equal("level_2", game.m_AudioSrc.clip.name);
@@ -297,12 +295,12 @@ public class MenuTests
         Assert.Equal("WinMenu/red_l", Texture("GUIWin(Clone)/800/Star/left"));
         Assert.Equal("LevelsMenu/4", Texture("GUIWin(Clone)/800/Star"));
         Assert.True(Host.Click("Next"));
-        Assert.False(Shown("Picture"));
+        Assert.False(GameScene.Shown("Picture"));
         Assert.True(Host.Click("Next"));
-        Assert.False(Shown("GUIWin(Clone)"));
+        Assert.False(GameScene.Shown("GUIWin(Clone)"));
         Assert.Equal(0, game.m_CurrSceneIndex);
         Assert.Equal(1, PlayerPrefs.GetInt("IS_HARD_MODE_SHOW"));
-        Assert.True(Shown("HardMode"));
+        Assert.True(GameScene.Shown("HardMode"));
         // There is no record after the last map to open: SaveProgress says so.
         Assert.Equal(new[] { "Error init" }, EngineLoop.Errors);
     }
@@ -320,12 +318,12 @@ public class MenuTests
 
         Assert.True(Host.Click("Settings"));
         Host.Frames(30);
-        Assert.True(Shown("GUISettingsMain(Clone)"));
+        Assert.True(GameScene.Shown("GUISettingsMain(Clone)"));
         Host.Click("Close");
-        Assert.True(Shown("DeathMenu(Clone)"));
+        Assert.True(GameScene.Shown("DeathMenu(Clone)"));
         Assert.True(Host.Click("Map"));
-        Assert.False(Shown("DeathMenu(Clone)"));
-        Assert.True(Shown("MapMenu(Clone)"));
+        Assert.False(GameScene.Shown("DeathMenu(Clone)"));
+        Assert.True(GameScene.Shown("MapMenu(Clone)"));
         Assert.True(game.m_CurrScene == null);
         GameScene.NoErrors();
     }
@@ -338,7 +336,7 @@ public class MenuTests
         game.SendMessage("DeathMenu");
         Host.Frames(1);
         Assert.True(Host.Click("Replay"));
-        Assert.False(Shown("DeathMenu(Clone)"));
+        Assert.False(GameScene.Shown("DeathMenu(Clone)"));
         Assert.True(map == null);
         Assert.Equal("map_1(Clone)", game.m_CurrScene.name);
 
@@ -346,8 +344,8 @@ public class MenuTests
         Host.Frames(1);
         Assert.True(Host.Click("Menu"));
         Host.Frames(30);
-        Assert.False(Shown("DeathMenu(Clone)"));
-        Assert.True(Shown("GUIMainMenu(Clone)"));
+        Assert.False(GameScene.Shown("DeathMenu(Clone)"));
+        Assert.True(GameScene.Shown("GUIMainMenu(Clone)"));
         Assert.True(game.m_CurrScene == null);
         GameScene.NoErrors();
     }
@@ -359,11 +357,11 @@ public class MenuTests
         GameObject map = game.m_CurrScene;
         game.PlayFx("Audio/death");
         Assert.True(Host.Click("PauseBtn"));
-        Assert.True(Shown("GUIPause(Clone)"));
+        Assert.True(GameScene.Shown("GUIPause(Clone)"));
         Assert.False(map.activeSelf);
         Assert.False(game.m_AudioSrcFX.isPlaying);
         Assert.True(Host.Click("Resume"));
-        Assert.False(Shown("GUIPause(Clone)"));
+        Assert.False(GameScene.Shown("GUIPause(Clone)"));
         Assert.True(map.activeSelf);
         Assert.True(game.m_AudioSrcFX.isPlaying);
         GameScene.NoErrors();
@@ -374,7 +372,7 @@ public class MenuTests
     {
         GameScene.Start();
         Host.Click("Gallery");
-        Assert.False(Shown("GUIMainMenu(Clone)"));
+        Assert.False(GameScene.Shown("GUIMainMenu(Clone)"));
         Host.Frames(60);
         Assert.Equal("gallery/0", Texture("GUIGallery(Clone)/800/Picture"));
         Assert.Equal("Cherry", Text("GUIGallery(Clone)/800/Caption"));
@@ -393,8 +391,8 @@ public class MenuTests
 
         Host.Click("Exit");
         Host.Frames(30);
-        Assert.False(Shown("GUIGallery(Clone)"));
-        Assert.True(Shown("GUIMainMenu(Clone)"));
+        Assert.False(GameScene.Shown("GUIGallery(Clone)"));
+        Assert.True(GameScene.Shown("GUIMainMenu(Clone)"));
         GameScene.NoErrors();
     }
 

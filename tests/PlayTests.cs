@@ -61,13 +61,11 @@ public class PlayTests
         Steer(60, 0);
     }
 
-    static bool Shown(string name) { return GameObject.Find(name) != null; }
-
     /// <summary>Runs frames until a pursuer catches the player (at most a minute).</summary>
     static void UntilCaught()
     {
-        for (int i = 0; i < 3600 && !Shown("GUIHealth(Clone)"); i++) Host.Frames(1);
-        Assert.True(Shown("GUIHealth(Clone)"), "no pursuer caught the player");
+        for (int i = 0; i < 3600 && !GameScene.Shown("GUIHealth(Clone)"); i++) Host.Frames(1);
+        Assert.True(GameScene.Shown("GUIHealth(Clone)"), "no pursuer caught the player");
     }
 
     [Fact]
@@ -99,11 +97,11 @@ public class PlayTests
         Steer(0, -60);
         Assert.Equal("{ 29 , 17 }", Cell(Map.m_Pacman));
         Steer(-60, 0);
-        Assert.False(Shown("GUIWin(Clone)"));
+        Assert.False(GameScene.Shown("GUIWin(Clone)"));
         Steer(60, 0);
 
         Assert.Empty(Map.m_Fruits);
-        Assert.True(Shown("GUIWin(Clone)"));
+        Assert.True(GameScene.Shown("GUIWin(Clone)"));
         Assert.StartsWith("map_1#1000#0#", PlayerPrefs.GetString("MAP_DATA_001"));
         GameScene.NoErrors();
     }
@@ -177,7 +175,7 @@ public class PlayTests
         {
             UntilCaught();
             Assert.Equal(lives, Map.m_Lives);
-            Assert.False(Shown("PauseBtn"));
+            Assert.False(GameScene.Shown("PauseBtn"));
             Assert.Equal("{ 29 , 25 }", Cell(Map.m_Pacman));
             Assert.Equal("{ 29 , 12 }", Cell(Pursuer(EAIType.Blinki)));
             Assert.Equal("{ 29 , 15 }", Cell(Pursuer(EAIType.Minki)));
@@ -193,11 +191,11 @@ public class PlayTests
                 Assert.Equal(i < start - lives ? "Hearth/1" : "Hearth/0", hearts.Find(names[i]).GetComponent<UITexture>().TextureName);
             Assert.True(MoveObj.MPause);
             Host.Frames(60);
-            Assert.False(Shown("GUIHealth(Clone)"));
+            Assert.False(GameScene.Shown("GUIHealth(Clone)"));
             Assert.False(MoveObj.MPause);
             Assert.Equal(0.5f, game.m_AudioSrc.volume);
         }
-        Assert.True(Shown("DeathMenu(Clone)"));
+        Assert.True(GameScene.Shown("DeathMenu(Clone)"));
         GameScene.NoErrors();
     }
 
@@ -208,7 +206,7 @@ public class PlayTests
         Gamehandler.This.SpawnMobs();
         UntilCaught();
         Host.Frames(125);
-        Assert.True(Shown("PauseBtn"));
+        Assert.True(GameScene.Shown("PauseBtn"));
 
         // A pursuer on the player's cell: no loss while the effect runs, a loss once it is over.
         MoveObj blinki = Pursuer(EAIType.Blinki);
@@ -218,13 +216,13 @@ public class PlayTests
             blinki.m_CurrCeil = Map.m_Pacman.m_CurrCeil;
             Host.Frames(1);
         }
-        Assert.False(Shown("GUIHealth(Clone)"));
+        Assert.False(GameScene.Shown("GUIHealth(Clone)"));
         Assert.Equal(2, Map.m_Lives);
         Host.Frames(20);
         blinki.transform.localPosition = Map.m_Pacman.transform.localPosition;
         blinki.m_CurrCeil = Map.m_Pacman.m_CurrCeil;
         Host.Frames(1);
-        Assert.True(Shown("GUIHealth(Clone)"));
+        Assert.True(GameScene.Shown("GUIHealth(Clone)"));
         Assert.Equal(1, Map.m_Lives);
         GameScene.NoErrors();
     }
@@ -258,7 +256,7 @@ public class PlayTests
 
         Map.SendMessage("ClearMobs");
         EatAllOfMap1();
-        Assert.True(Shown("GUIWin(Clone)"));
+        Assert.True(GameScene.Shown("GUIWin(Clone)"));
         Assert.Contains(GameObject.Find("GUIWin(Clone)").GetComponentsInChildren<UITexture>(), t => t.TextureName == "WinMenu/red_l");
         Assert.StartsWith("map_1#0#1000#", PlayerPrefs.GetString("MAP_DATA_001"));
         GameScene.NoErrors();

@@ -3,11 +3,6 @@ using Xunit;
 
 public class TutorialTests
 {
-    static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     [Fact]
     public void TutorialRunsEveryStepToTheWinScreenAndMapOne()
     {
@@ -17,42 +12,42 @@ public class TutorialTests
         Assert.Equal(1, PlayerPrefs.GetInt("IS_TUTOR"));
         Assert.True(Host.Click("Next"));
         Assert.True(Host.Click("Next"));
-        Assert.True(Shown("Tutorial_2_Pause"));
+        Assert.True(GameScene.Shown("Tutorial_2_Pause"));
 
         // The pause button's click opens the pause screen through its own wiring, then the step goes on.
         Host.Frames(60);
         Assert.True(Host.Click("PauseBtn"));
-        Assert.True(Shown("GUIPause(Clone)"));
+        Assert.True(GameScene.Shown("GUIPause(Clone)"));
         Assert.Equal("OnMenuClick", GameScene.Get<UIButtonMessage>("PauseBtn").functionName);
         Host.Frames(60);
         Assert.True(Host.Click("PauseSettings"));
         Host.Frames(60);
         Assert.True(Host.Click("Sound"));
         Assert.True(game.m_Settings.m_SoundMute);
-        Assert.False(Shown("GUIPause(Clone)"));
+        Assert.False(GameScene.Shown("GUIPause(Clone)"));
         Assert.True(game.m_CurrScene.activeSelf);
 
         Assert.True(Host.Click("Next"));
-        Assert.False(Shown("GUISettingsMain(Clone)"));
+        Assert.False(GameScene.Shown("GUISettingsMain(Clone)"));
         Host.Drag(100, 0);
         Host.Drag(-100, 0);
         Host.Drag(0, 100);
-        Assert.True(Shown("Tutorial_9_Press_Joy"));
+        Assert.True(GameScene.Shown("Tutorial_9_Press_Joy"));
         Host.Drag(0, -100);
         Assert.True(Host.Click("Next"));
         Host.Swipe(0, 100);
         Host.Frames(80);
-        Assert.True(Shown("Tutorial_12_Tilt"));
+        Assert.True(GameScene.Shown("Tutorial_12_Tilt"));
         Assert.True(Host.Click("Next"));
         Assert.True(Host.Click("Next"));
 
-        Assert.True(Shown("GUIWin(Clone)"));
+        Assert.True(GameScene.Shown("GUIWin(Clone)"));
         Assert.Equal(-1, PlayerPrefs.GetInt("IS_TUTOR"));
         Assert.Equal("map_0#1000#0#1#1", PlayerPrefs.GetString("MAP_DATA_000"));
         Host.Frames(330);
         Assert.Equal(1, game.m_CurrSceneIndex);
         Assert.Equal("map_1(Clone)", game.m_CurrScene.name);
-        Assert.False(Shown("TutorPopup"));
+        Assert.False(GameScene.Shown("TutorPopup"));
         GameScene.NoErrors();
     }
 
@@ -63,7 +58,7 @@ public class TutorialTests
         Assert.True(Host.Click("Tutorial"));
         Assert.True(Host.Click("Cancel"));
         Assert.Equal("map_1(Clone)", game.m_CurrScene.name);
-        Assert.False(Shown("Popup"));
+        Assert.False(GameScene.Shown("Popup"));
         Assert.Equal(0, PlayerPrefs.GetInt("IS_TUTOR"));
         GameScene.NoErrors();
     }

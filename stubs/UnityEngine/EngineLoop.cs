@@ -281,11 +281,7 @@ namespace UnityEngine
             }
             else if (comp != null)
             {
-                if (comp is Behaviour b && b.m_Awoken)
-                {
-                    if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnDisable");
-                    Call(b, "OnDestroy");
-                }
+                NotifyDestroy(comp, comp.gameObject.activeInHierarchy);
                 comp.gameObject.m_Components.Remove(comp);
                 comp.m_Destroyed = true;
             }
@@ -295,13 +291,16 @@ namespace UnityEngine
         static void NotifyDestroy(GameObject go, bool active)
         {
             active = active && go.m_ActiveSelf;
-            foreach (Component c in go.m_Components.ToArray())
-            {
-                if (!(c is Behaviour b) || !b.m_Awoken || b.m_Destroyed) continue;
-                if (active && b.enabled) Call(b, "OnDisable");
-                Call(b, "OnDestroy");
-            }
+            foreach (Component c in go.m_Components.ToArray()) NotifyDestroy(c, active);
             foreach (Transform child in go.transform.m_Children.ToArray()) NotifyDestroy(child.gameObject, active);
+        }
+
+        /// <summary>OnDisable (where it was live) and OnDestroy, for a behaviour that was woken.</summary>
+        static void NotifyDestroy(Component c, bool active)
+        {
+            if (!(c is Behaviour b) || !b.m_Awoken || b.m_Destroyed) return;
+            if (active && b.enabled) Call(b, "OnDisable");
+            Call(b, "OnDestroy");
         }
 
         static void MarkDestroyed(GameObject go)
