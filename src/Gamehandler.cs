@@ -735,6 +735,8 @@ public class Gamehandler : MonoBehaviour
 
     m_AudioSrc.volume = m_Settings.m_MusicVolume;
     m_AudioSrcFX.volume = m_Settings.m_SoundVolume;
+    m_AudioSrc.mute = m_Settings.m_MusicMute;
+    m_AudioSrcFX.mute = m_Settings.m_SoundMute;
 
         InitMapData();
 

@@ -72,6 +72,8 @@ public class MapHandler : MonoBehaviour
 
     void Start()
     {
+        // The main scene's one joystick steers the player of the map that is on.
+        GameObject.Find("Joystick").SendMessage("AssignReceiver", m_Pacman.gameObject);
         m_Grid = new Ceil[WIDTH, HEIGHT];
         for (int x = 0; x < WIDTH; x++)
         {

@@ -67,22 +67,19 @@ public class MenuTests
         Saved();
         PlayerPrefs.SetFloat("flip", 0.5f);
         PlayerPrefs.SetInt("use_gyro", 1);
-        object gyro = null;
-        MainMenuHandler.m_OnAccelSwitch = (s, e) => gyro = s;
         GameScene.Boot();
         Assert.True(Gamehandler.This.m_Settings.m_accel);
         Assert.True(MoveObj.MPause);
         Assert.Equal(0.5f, GameScene.Get<UISlider>("Flip").sliderValue);
         Assert.Equal("50", GameScene.Get<UILabel>("Flip").text);
         Assert.True(GameScene.Get<UICheckbox>("Gyro").isChecked);
-        Assert.Equal(true, gyro);
 
         Host.Slide("Flip", 0.25f);
         Host.Slide("Dir", 0.25f);
         Host.Slide("Accel", 0.25f);
         Assert.Equal("25 25 5000", Text("GUIMainMenu(Clone)/Flip") + " " + Text("GUIMainMenu(Clone)/Dir") + " " + Text("GUIMainMenu(Clone)/Accel"));
         Host.Click("Gyro");
-        Assert.Equal(false, gyro);
+        Assert.False(Gamehandler.This.m_Settings.m_accel);
 
         Assert.True(Host.Click("Play"));
         Assert.False(GameScene.Shown("GUIMainMenu(Clone)"));
@@ -143,12 +140,15 @@ public class MenuTests
     }
 
     [Fact]
-    public void SettingsShowTheSavedSoundState()
+    public void TheSavedSoundStateIsInForceFromTheStartAndShownInTheSettings()
     {
         Saved();
         PlayerPrefs.SetInt("music_mute", 1);
         PlayerPrefs.SetFloat("sound_volume", 0.3f);
-        GameScene.Boot();
+        Gamehandler game = GameScene.Boot();
+        Assert.True(game.m_AudioSrc.mute);
+        Assert.False(game.m_AudioSrcFX.mute);
+        Assert.Equal(0.3f, game.m_AudioSrcFX.volume);
         Host.Click("Settings");
         Host.Frames(30);
         Assert.False(GameScene.Get<UICheckbox>("Music").isChecked);

@@ -107,7 +107,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void ASwipeSteersTooAndWithTheGyroSwitchOnOnlyTheTiltDoes()
+    public void ASwipeSteersToo()
     {
         Gamehandler game = Play("1");
         Map.SendMessage("ClearMobs");
@@ -116,14 +116,37 @@ public class PlayTests
         Host.Swipe(0, -60);
         Still();
         Assert.Equal("{ 14 , 9 }", Cell(Map.m_Pacman));
+        GameScene.NoErrors();
+    }
 
-        // The gyro switch turned on (the main menu hands it to the joystick): a drag does nothing
-        // and the tilt steers.
-        MainMenuHandler.m_OnAccelSwitch(true, null);
-        Host.Drag(60, 0);
+    [Fact]
+    public void TheMainMenusGyroSwitchLetsOnlyTheTiltSteerUntilThePauseSettingsSwitchItOff()
+    {
+        GameScene.Start();
+        Host.Click("Gyro");
+        Host.Click("Tutorial");
+        Host.Frames(30);
+        Host.Click("Cancel");
+        Host.Frames(30);
+        Map.SendMessage("ClearMobs");
         Still();
-        Assert.Equal("{ 14 , 9 }", Cell(Map.m_Pacman));
+        Assert.Equal("{ 14 , 25 }", Cell(Map.m_Pacman));
+        Host.Drag(0, -60);
+        Still();
+        Assert.Equal("{ 14 , 25 }", Cell(Map.m_Pacman));
         Host.Tilt(0.3f, 0);
+        Still();
+        Assert.Equal("{ 44 , 25 }", Cell(Map.m_Pacman));
+
+        Host.Click("PauseBtn");
+        Host.Click("PauseSettings");
+        Host.Frames(60);
+        Assert.True(GameScene.Get<UICheckbox>("SettingsGyro").isChecked);
+        Host.Click("SettingsGyro");
+        Host.Click("Close");
+        Host.Click("Resume");
+        Assert.Equal(0, PlayerPrefs.GetInt("use_gyro"));
+        Host.Drag(0, -60);
         Still();
         Assert.Equal("{ 44 , 9 }", Cell(Map.m_Pacman));
         GameScene.NoErrors();
