@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// On each screen: receives Gamehandler's RotateChanged broadcast, turns the screen to the new
-/// angle with its 800 or 480 layout, then lets the screen's handlers redraw.
+/// On each screen: takes the current angle when the screen opens, receives Gamehandler's
+/// RotateChanged broadcast, turns the screen to the new angle with its 800 or 480 layout, then lets
+/// the screen's handlers redraw.
 /// </summary>
 public class RotateHandler : MonoBehaviour
 {
@@ -10,6 +11,11 @@ public class RotateHandler : MonoBehaviour
     Transform m_800;
     [SerializeField]
     Transform m_480;
+
+    void Start()
+    {
+        Gamehandler.Rotate(m_800, m_480, transform);
+    }
 
     void RotateChanged(int angle)
     {

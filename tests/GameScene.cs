@@ -18,6 +18,7 @@ static class GameScene
     {
         EngineLoop.Clear();
         EngineLoop.PrefsFile = null;
+        EngineLoop.LogWriter = null;
         Random.InitState(1);
         MoveObj.MPause = false;
         MoveObj.invulnerability = false;

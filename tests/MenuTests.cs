@@ -244,6 +244,8 @@ public class MenuTests
     public void WinScreenSavesOpensTheNextGroupAndMovesOnAfterFiveSeconds()
     {
         Gamehandler game = GameScene.Start();
+        var log = new System.IO.StringWriter();
+        EngineLoop.LogWriter = log;
         game.m_CurrSceneIndex = 8;
         game.SendMessage("MapDone", 666);
         Host.Frames(1);
@@ -255,6 +257,8 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("OPEN_LEVELS"));
 
         Host.Frames(170);
+        // The shown star screen's tween ends in its star sound, once.
+        Assert.Single(log.ToString().Split('\n'), l => l.Contains("PlayFxEx-------------- Audio/star"));
         Assert.True(GameScene.Shown("Picture"));
         Host.Frames(15);
         Assert.False(GameScene.Shown("Picture"));
@@ -412,5 +416,18 @@ public class MenuTests
         Host.Frames(15);
         Assert.Equal(0f, menu.localRotation.eulerAngles.z);
         GameScene.NoErrors();
+    }
+
+    [Fact]
+    public void AScreenOpenedWhileTurnedOpensTurned()
+    {
+        GameScene.Start();
+        Host.Click("Play");
+        Host.Tilt(0.9f, 0);
+        Host.Frames(15);
+        Host.Click("Back");
+        Host.Frames(30);
+        Assert.Equal(180f, GameScene.Get<Transform>("GUIMainMenu(Clone)").localRotation.eulerAngles.z);
+        Assert.Equal(180f, GameScene.Get<Transform>("PauseBtn").localRotation.eulerAngles.z);
     }
 }
