@@ -100,7 +100,7 @@ public class MenuTests
         Assert.False(GameScene.Shown("GUIMainMenu(Clone)"));
         Assert.Equal(0, game.m_CurrSceneIndex);
         Assert.Equal("map_0(Clone)", game.m_CurrScene.name);
-        Assert.True(GameScene.Shown("TutorPopup"));
+        Assert.True(GameScene.Shown("Popup"));
         GameScene.NoErrors();
     }
 

@@ -47,12 +47,12 @@ public class TutorialTests
         Host.Frames(330);
         Assert.Equal(1, game.m_CurrSceneIndex);
         Assert.Equal("map_1(Clone)", game.m_CurrScene.name);
-        Assert.False(GameScene.Shown("TutorPopup"));
+        Assert.False(GameScene.Shown("Tutorial_13_Done"));
         GameScene.NoErrors();
     }
 
     [Fact]
-    public void CancelOnThePopupGoesToMapOne()
+    public void CancelOnThePopupGoesToMapOneAndTheTutorialShowsItAgainLater()
     {
         Gamehandler game = GameScene.Start();
         Assert.True(Host.Click("Tutorial"));
@@ -60,6 +60,16 @@ public class TutorialTests
         Assert.Equal("map_1(Clone)", game.m_CurrScene.name);
         Assert.False(GameScene.Shown("Popup"));
         Assert.Equal(0, PlayerPrefs.GetInt("IS_TUTOR"));
+
+        // The game over on map 1, back to the main menu, and its Tutorial again.
+        game.SendMessage("DeathMenu");
+        Host.Frames(30);
+        Assert.True(Host.Click("Menu"));
+        Host.Frames(60);
+        Assert.True(Host.Click("Tutorial"));
+        Assert.True(GameScene.Shown("Cancel"));
+        Assert.True(Host.Click("Yes"));
+        Assert.True(GameScene.Shown("Tutorial_1_Text"));
         GameScene.NoErrors();
     }
 }
