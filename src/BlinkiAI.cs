@@ -79,9 +79,9 @@ public class BlinkiAI : AIBase
 
     private void CalcTarget()
     {
-        // Only the First phase chases the target. Frightened moves randomly, and every other phase
-        // heads to the scatter target.
-        if (m_CurrPhase == Phase.First)
+        // The First and Chase phases chase the target. Frightened moves randomly, and Scatter heads
+        // to the scatter target.
+        if (m_CurrPhase == Phase.First || m_CurrPhase == Phase.Chase)
             MoveAsRed(Ceil.MoveSide.down, Ceil.MoveSide.left, Ceil.MoveSide.right, Ceil.MoveSide.up);
         else if (m_CurrPhase == Phase.Frightened)
             MoveAsFrightened(Ceil.MoveSide.down, Ceil.MoveSide.left, Ceil.MoveSide.right, Ceil.MoveSide.up);
@@ -91,6 +91,8 @@ public class BlinkiAI : AIBase
 
     protected void MoveAsFrightened(Ceil.MoveSide d1, Ceil.MoveSide d2, Ceil.MoveSide d3, Ceil.MoveSide d4)
     {
+        if(!recalc)return;
+        recalc=false;
         MoveRandom();
     }
 

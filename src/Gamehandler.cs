@@ -72,6 +72,7 @@ public class Gamehandler : MonoBehaviour
     public Transform m_PauseBtn;
 
     string m_CurrClipName = string.Empty;
+    string m_CurrFxName = string.Empty;
 
     [SerializeField]
     internal AudioSource m_AudioSrc;
@@ -591,14 +592,12 @@ public class Gamehandler : MonoBehaviour
             }
             return;
         }
-        // Music and effects share m_CurrClipName, so this check also compares against the last
-        // music path.
-        if (m_AudioSrcFX.isPlaying && path_name == m_CurrClipName)
+        if (m_AudioSrcFX.isPlaying && path_name == m_CurrFxName)
         {
             return;
         }
         m_AudioSrcFX.clip = (AudioClip)Resources.Load(path_name);
-        m_CurrClipName = path_name;
+        m_CurrFxName = path_name;
         m_AudioSrcFX.loop = false;
         m_AudioSrcFX.Play();
 
@@ -780,11 +779,11 @@ public class Gamehandler : MonoBehaviour
             }
             if (dir.y < 0)
             {
-                m_CurrAngle = 0;
+                m_CurrAngle = 90;
             }
             if (dir.y > 0)
             {
-                m_CurrAngle = 180;
+                m_CurrAngle = -90;
             }
             // Listeners under the anchor are only told when the angle actually changes.
             if (currAngle == m_CurrAngle)

@@ -91,6 +91,10 @@ public class HealthHandler : MonoBehaviour
                 {
                     m_H_1_800.TextureName = "Hearth/1";
                 }
+                if (m_H_1_480 != null)
+                {
+                    m_H_1_480.TextureName = "Hearth/1";
+                }
             }
 
         }
@@ -125,6 +129,10 @@ public class HealthHandler : MonoBehaviour
                 {
                     m_H_1_800.TextureName = "Hearth/1";
                 }
+                if (m_H_1_480 != null)
+                {
+                    m_H_1_480.TextureName = "Hearth/1";
+                }
             }
             if (count == 0)
             {
@@ -133,9 +141,17 @@ public class HealthHandler : MonoBehaviour
                 {
                     m_H_1_800.TextureName = "Hearth/1";
                 }
+                if (m_H_1_480 != null)
+                {
+                    m_H_1_480.TextureName = "Hearth/1";
+                }
                 if (m_H_2_800 != null)
                 {
                     m_H_2_800.TextureName = "Hearth/1";
+                }
+                if (m_H_2_480 != null)
+                {
+                    m_H_2_480.TextureName = "Hearth/1";
                 }
             }
         }

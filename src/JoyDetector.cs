@@ -27,6 +27,12 @@ public class JoyDetector : MonoBehaviour {
         Joystick.m_DoneJoy = OnDoJoy;
   }  
 
+    // A detector destroyed before the last direction lets go of the joystick.
+    void OnDestroy()
+    {
+        Joystick.m_DoneJoy -= OnDoJoy;
+    }
+
     void OnDoJoy(object sender, EventArgs e)
     {
         Vector3 joy_vec = (Vector3)sender;

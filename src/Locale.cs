@@ -104,7 +104,7 @@ public class Locale
         var pare = stxt.Split(new char[]{'#'});
         for (int i = 0; i < pare.Length; i++)
         {
-            var mmm = pare[i].Split(new char[] {';'});
+            var mmm = pare[i].Split(new char[] {';'}, 2);
             if (mmm == null || mmm.Length < 2) continue;
             var id = int.Parse(mmm[0].Trim());
             var text = mmm[1].Replace("{\"", string.Empty);

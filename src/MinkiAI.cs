@@ -153,8 +153,7 @@ public class MinkiAI : AIBase
 
         Ceil.MoveSide newDir = m_CurrDirection;
 
-        // The scatter target is looked up with EAIType.Dinki, not AItype.
-        Ceil target = m_Map.GetTarget(EAIType.Dinki);
+        Ceil target = m_Map.GetTarget(AItype);
 
         if (Mathf.Abs(m_CurrCeil.X - target.X) > Mathf.Abs(m_CurrCeil.Y - target.Y))
         {

@@ -168,8 +168,7 @@ public class PinkiAI : AIBase
 
         Ceil.MoveSide newDir = m_CurrDirection;
 
-        // The scatter corner is looked up with EAIType.Dinki, not this pursuer's own type.
-        Ceil target = m_Map.GetTarget(EAIType.Dinki);
+        Ceil target = m_Map.GetTarget(AItype);
 
         if (Mathf.Abs(m_CurrCeil.X - target.X) > Mathf.Abs(m_CurrCeil.Y - target.Y))
         {

@@ -8,8 +8,8 @@ public class SettingsMenuMusic : MonoBehaviour
 	[SerializeField] private UISlider m_SlideSound;
     
 	/// <summary>
-	/// Restores both volumes to 0.5 in the stored settings and on the live audio sources, then
-	/// saves once.
+	/// Restores both volumes to 0.5 in the stored settings and on the live audio sources, saves
+	/// once and shows them on the controls.
 	/// </summary>
 	private void  OnClickResetSettings()
 	{
@@ -20,6 +20,7 @@ public class SettingsMenuMusic : MonoBehaviour
 		Gamehandler.This.m_AudioSrcFX.volume = 0.5f;
 		
 		Gamehandler.This.m_Settings.Save();
+		Init();
 	}
 
 	/// <summary>

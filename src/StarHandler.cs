@@ -58,9 +58,9 @@ public class StarHandler : MonoBehaviour
 			 // объект левой звёзды
 				m_LeftStar.TextureName = "LevelsMenu/red_l";
 			// объект центральной звёзды
-				m_CentrStar.TextureName = "LevelsMenu/red_l";
+				m_CentrStar.TextureName = "LevelsMenu/red_c";
 			// объект правой звёзды
-				m_RightStar.TextureName = "LevelsMenu/red_l";
+				m_RightStar.TextureName = "LevelsMenu/red_r";
 		 		}
 			}
 

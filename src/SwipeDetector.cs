@@ -37,7 +37,10 @@ public class SwipeDetector : MonoBehaviour
 	private void OnDoSwipe(object sender, EventArgs e)
 	{
 		if (this == null)
+		{
 			Joystick.m_DoneSwipe = null;
+			return;
+		}
 
 		// count holds the swipes still needed. With 3 the third swipe finishes the step, and with
 		// 0 the first one does.

@@ -19,9 +19,9 @@ public class Point
 
     public override int GetHashCode()
     {
-        // The hash uses the exact formatted position, so two points within DELTA of each other can
-        // still hash differently.
-        return pos.ToString().GetHashCode();
+        // Points within DELTA of each other are equal, and that closeness follows no grid a hash
+        // could take, so all points share one hash and a set tells them apart by distance.
+        return 0;
     }
 
     public override bool Equals(object obj)
@@ -32,13 +32,12 @@ public class Point
 
     public static bool operator ==(Point p1, Point p2)
     {
-        // Equal means strictly closer than DELTA; a gap of exactly DELTA counts as neither == nor
-        // !=.
+        // Equal means strictly closer than DELTA; a gap of exactly DELTA counts as !=.
         return (p1.pos - p2.pos).magnitude<Point.DELTA;
     }
     public static bool operator !=(Point p1, Point p2)
     {
-        return (p1.pos - p2.pos).magnitude > Point.DELTA;
+        return (p1.pos - p2.pos).magnitude >= Point.DELTA;
     }
 }
 

@@ -236,6 +236,8 @@ public class MenuTests
         Host.Click("Level1");
         Assert.Equal("LevelsMenu/3", Texture("0_MapInfo/star"));
         Assert.Equal("LevelsMenu/red_l", Texture("0_MapInfo/star/left"));
+        Assert.Equal("LevelsMenu/red_c", Texture("0_MapInfo/star/centre"));
+        Assert.Equal("LevelsMenu/red_r", Texture("0_MapInfo/star/right"));
         Assert.Equal("LevelsMenu/lock", Texture("1_MapInfo/star"));
         Assert.False(Host.Click("1_MapInfo"));
     }
@@ -415,6 +417,12 @@ public class MenuTests
         Host.Tilt(-0.9f, 0);
         Host.Frames(15);
         Assert.Equal(0f, menu.localRotation.eulerAngles.z);
+        // Held upright, the screen turns a quarter and shows its narrow layout.
+        Host.Tilt(0, 0.9f);
+        Host.Frames(15);
+        Assert.Equal(270f, menu.localRotation.eulerAngles.z);
+        Assert.True(menu.Find("480").gameObject.activeSelf);
+        Assert.False(menu.Find("800").gameObject.activeSelf);
         GameScene.NoErrors();
     }
 

@@ -206,12 +206,13 @@ public class PlayTests
             Assert.Equal(0.5f / 3, game.m_AudioSrc.volume, 3);
             Host.Frames(65);
             Assert.Equal("heartbreaking", game.m_AudioSrcFX.clip.name);
-            // The hearts lost before are broken, and this loss has broken the next one.
-            Transform hearts = GameObject.Find("GUIHealth(Clone)").transform.Find("800");
-            Assert.Equal(!hard, hearts.Find("Hearth3").gameObject.activeSelf);
-            string[] names = { "Heart1", "Hearth2", "Hearth3" };
-            for (int i = 0; i < start; i++)
-                Assert.Equal(i < start - lives ? "Hearth/1" : "Hearth/0", hearts.Find(names[i]).GetComponent<UITexture>().TextureName);
+            // In both layouts the hearts lost before are broken, and this loss has broken the next one.
+            Transform hearts = GameObject.Find("GUIHealth(Clone)").transform;
+            Assert.Equal(!hard, hearts.Find("800/Hearth3").gameObject.activeSelf);
+            string[] names = { "800/Heart1", "800/Hearth2", "800/Hearth3", "480/Heart1", "480/Hearth2" };
+            for (int i = 0; i < names.Length; i++)
+                if (i % 3 < start)
+                    Assert.Equal(i % 3 < start - lives ? "Hearth/1" : "Hearth/0", hearts.Find(names[i]).GetComponent<UITexture>().TextureName);
             Assert.True(MoveObj.MPause);
             Host.Frames(60);
             Assert.False(GameScene.Shown("GUIHealth(Clone)"));

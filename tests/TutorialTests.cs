@@ -3,8 +3,8 @@ using Xunit;
 
 public class TutorialTests
 {
-    [Fact]
-    public void TutorialRunsEveryStepToTheWinScreenAndMapOne()
+    /// <summary>From the start, Tutorial -> Yes and every step up to the joystick's four drags.</summary>
+    static Gamehandler ToTheJoystickStep()
     {
         Gamehandler game = GameScene.Start();
         Assert.True(Host.Click("Tutorial"));
@@ -29,6 +29,14 @@ public class TutorialTests
 
         Assert.True(Host.Click("Next"));
         Assert.False(GameScene.Shown("GUISettingsMain(Clone)"));
+        Assert.True(GameScene.Shown("Tutorial_9_Press_Joy"));
+        return game;
+    }
+
+    [Fact]
+    public void TutorialRunsEveryStepToTheWinScreenAndMapOne()
+    {
+        Gamehandler game = ToTheJoystickStep();
         Host.Drag(100, 0);
         Host.Drag(-100, 0);
         Host.Drag(0, 100);
@@ -48,6 +56,21 @@ public class TutorialTests
         Assert.Equal(1, game.m_CurrSceneIndex);
         Assert.Equal("map_1(Clone)", game.m_CurrScene.name);
         Assert.False(GameScene.Shown("Tutorial_13_Done"));
+        GameScene.NoErrors();
+    }
+
+    [Fact]
+    public void AJoystickStepGoneBeforeItsLastDirectionTakesNoMoreDrags()
+    {
+        ToTheJoystickStep();
+        // As a scene change takes it.
+        Object.Destroy(GameObject.Find("Tutorial_9_Press_Joy"));
+        Host.Frames(1);
+        Host.Drag(100, 0);
+        Host.Drag(-100, 0);
+        Host.Drag(0, 100);
+        Host.Drag(0, -100);
+        Assert.False(GameScene.Shown("Tutorial_10_Joy_Done"));
         GameScene.NoErrors();
     }
 
