@@ -33,7 +33,7 @@ public class Gamehandler : MonoBehaviour
     Transform m_CrossFade;
 
     [SerializeField]
-    public UIBaseLabel m_LBLFps;
+    public UILabel m_LBLFps;
 
     [SerializeField]
     LevelData[] m_LevelData;
@@ -47,7 +47,7 @@ public class Gamehandler : MonoBehaviour
     }
 
 
-    public UIBaseFont GetCurrentFont()
+    public UIFont GetCurrentFont()
     {
         return m_LatinFont;
     }
@@ -137,32 +137,32 @@ public class Gamehandler : MonoBehaviour
     /// Returns null when lvl is outside m_LevelData; an enum value with no case also falls through
     /// to null.
     /// </summary>
-    public UIBaseAtlas GetMobAtlas(EAIType tp, int lvl)
+    public UIAtlas GetMobAtlas(EAIType tp, int lvl)
     {
         if (lvl > -1 && lvl < m_LevelData.Length)
         {
             switch (tp)
             {
                 case EAIType.Pinki:
-                    return ((GameObject)Resources.Load(m_LevelData[lvl].pinky_atlas, typeof(GameObject))).GetComponent<UIBaseAtlas>();
+                    return ((GameObject)Resources.Load(m_LevelData[lvl].pinky_atlas, typeof(GameObject))).GetComponent<UIAtlas>();
                 case EAIType.Blinki:
-                    return ((GameObject)Resources.Load(m_LevelData[lvl].linky_atlas, typeof(GameObject))).GetComponent<UIBaseAtlas>();
+                    return ((GameObject)Resources.Load(m_LevelData[lvl].linky_atlas, typeof(GameObject))).GetComponent<UIAtlas>();
                 case EAIType.Dinki:
-                    return ((GameObject)Resources.Load(m_LevelData[lvl].dinky_atlas, typeof(GameObject))).GetComponent<UIBaseAtlas>();
+                    return ((GameObject)Resources.Load(m_LevelData[lvl].dinky_atlas, typeof(GameObject))).GetComponent<UIAtlas>();
                 case EAIType.Minki:
-                    return ((GameObject)Resources.Load(m_LevelData[lvl].minky_atlas, typeof(GameObject))).GetComponent<UIBaseAtlas>();
+                    return ((GameObject)Resources.Load(m_LevelData[lvl].minky_atlas, typeof(GameObject))).GetComponent<UIAtlas>();
             }
         }
         return null;
     }
 
 
-    public UIBaseAtlas GetFruitAtlas(int lvl)
+    public UIAtlas GetFruitAtlas(int lvl)
     {
         if (lvl > -1 && lvl < m_LevelData.Length)
         {
 
-            return ((GameObject)Resources.Load(m_LevelData[lvl].fruit_atlas, typeof(GameObject))).GetComponent<UIBaseAtlas>();
+            return ((GameObject)Resources.Load(m_LevelData[lvl].fruit_atlas, typeof(GameObject))).GetComponent<UIAtlas>();
         }
         return null;
     }

@@ -15,11 +15,11 @@ public class MainMenuHandler : MonoBehaviour
     public static EventHandler m_OnAccelSwitch;
 
     [SerializeField]
-    private UIBaseLabel m_LabelFlip;
+    private UILabel m_LabelFlip;
     [SerializeField]
-    private UIBaseLabel m_LabelDir;
+    private UILabel m_LabelDir;
     [SerializeField]
-    private UIBaseLabel m_LabelAccel;
+    private UILabel m_LabelAccel;
 
     [SerializeField]
     private UISlider m_Flip;

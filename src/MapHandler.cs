@@ -65,7 +65,7 @@ public class MapHandler : MonoBehaviour
     {
         if (point != null)
         {
-            UIBaseAtlas atlas = Gamehandler.This.GetMobAtlas(type, Gamehandler.This.GetLevel());
+            UIAtlas atlas = Gamehandler.This.GetMobAtlas(type, Gamehandler.This.GetLevel());
             m_Spawns.Add(new Spawn(m_Mobs, type, delay, atlas, point, this));
         }
     }
@@ -106,7 +106,7 @@ public class MapHandler : MonoBehaviour
         {
             GetCeil(lk.transform.localPosition).m_Locker = lk.m_Lock;
         }
-        UIBaseAtlas fruits = Gamehandler.This.GetFruitAtlas(Gamehandler.This.GetLevel());
+        UIAtlas fruits = Gamehandler.This.GetFruitAtlas(Gamehandler.This.GetLevel());
         foreach (FruitInfo fi in FruitHelper.GetFruitsInfo())
         {
             Ceil c = GetCeil(fi.m_Pos);

@@ -69,7 +69,7 @@ public class MoveObj : MonoBehaviour
     /// <summary>
     /// Called by Spawn right after the mover is made: its map and its sprite's atlas.
     /// </summary>
-    internal void Init(MapHandler map, UIBaseAtlas atlas)
+    internal void Init(MapHandler map, UIAtlas atlas)
     {
         m_Map = map;
         UISprite sprite = GetComponent<UISprite>();

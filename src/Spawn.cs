@@ -7,11 +7,11 @@ class Spawn
 {
     private float time_wait = 0f;
     MobsHolder holder;
-    UIBaseAtlas atlas;
+    UIAtlas atlas;
     MapHandler map;
     Transform tr;
     EAIType m_Aitp = EAIType.self;
-    internal Spawn(MobsHolder m_Mobs, EAIType tp, float tm, UIBaseAtlas _Atlas, Transform _tr, MapHandler _map)
+    internal Spawn(MobsHolder m_Mobs, EAIType tp, float tm, UIAtlas _Atlas, Transform _tr, MapHandler _map)
     {
         tr = _tr;
         map = _map;

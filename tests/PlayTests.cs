@@ -16,7 +16,7 @@ public class PlayTests
 
     static MoveObj Pursuer(EAIType type) { return Map.Mobs().FirstOrDefault(m => ((AIBase)m).AItype == type); }
 
-    static UIBaseAtlas Atlas(string name) { return ((GameObject)Resources.Load(name)).GetComponent<UIBaseAtlas>(); }
+    static UIAtlas Atlas(string name) { return ((GameObject)Resources.Load(name)).GetComponent<UIAtlas>(); }
 
     static IEnumerable<Transform> Bursts() { return Map.GetComponentsInChildren<PushedHandler>().Select(p => p.transform); }
 

@@ -14,13 +14,10 @@ public class UIWidget : MonoBehaviour
     public string TextureName { get { return m_TextureName; } set { m_TextureName = value; } }
 }
 
-public class UIBaseLabel : UIWidget
+public class UILabel : UIWidget
 {
     public string text = string.Empty;
-}
 
-public class UILabel : UIBaseLabel
-{
     [SerializeField] int m_LocaleID = -1;
 
     /// <summary>Setting it shows that id's text from Locale.</summary>
@@ -44,11 +41,11 @@ public class UILabel : UIBaseLabel
 
 public class UITexture : UIWidget { }
 
-public class UIBaseAtlas : MonoBehaviour { }
+public class UIAtlas : MonoBehaviour { }
 
 public class UISprite : UIWidget
 {
-    public UIBaseAtlas atlas;
+    public UIAtlas atlas;
     public string spriteName = string.Empty;
 }
 
@@ -57,8 +54,6 @@ public class UISlicedSprite : UISprite
     public Vector4 border;
 }
 
-public class UIBaseFont : MonoBehaviour { }
-
-public class UIFont : UIBaseFont { }
+public class UIFont : MonoBehaviour { }
 
 public class UIAnchor : MonoBehaviour { }
