@@ -111,7 +111,7 @@ public class Ceil
     /// </summary>
     public Vector3 GetPos()
     {
-        return new Vector3((float)lx, (float)ly, 0f);
+        return new Vector3(lx, ly, 0f);
     }
 
 
@@ -174,9 +174,7 @@ public class Ceil
 
     public Vector3 GetPosition()
     {
-        Vector3 pos = new Vector3(gx, gy, 0f);
-
-        return pos;
+        return new Vector3(gx, gy, 0f);
     }
 
     public override string ToString()

@@ -42,8 +42,6 @@ public class GalleryHandler : MonoBehaviour
 	void Start () {
         GameObject.Find("Frame").SendMessage("Change", EScreenType.galery);
         m_CurrLocale = LocaleBase;
-        GameObject obj = GameObject.Find("GameRoot");
-        
         m_Gamehandler = Gamehandler.This;
 
         Gamehandler.Rotate(m_800, m_480, transform);

@@ -173,14 +173,6 @@ public class Gamehandler : MonoBehaviour
         // UpdateLocales uses it.
         Application.targetFrameRate = 60;
 
-        string path = Application.streamingAssetsPath;
-        if (!path.Contains("file://"))
-        {
-            path = "file://"+path;
-        }
-        string url = System.IO.Path.Combine(path, "in_rocket.mp4");
-
-    
         This = this;
         Application.runInBackground = false;
         m_Settings = new GameSettings();
@@ -405,7 +397,7 @@ public class Gamehandler : MonoBehaviour
    
         // With 9 maps per level, finishing map 8 gives indexNext 9 and level 1; OPEN_LEVELS is
         // only raised, never lowered.
-        int indexNext = Index+=1;
+        int indexNext = Index + 1;
         
         if (m_MapList.Length > indexNext)
         {
@@ -661,8 +653,7 @@ public class Gamehandler : MonoBehaviour
 
     internal int GetOpenLevels()
     {
-        int val = PlayerPrefs.GetInt("OPEN_LEVELS", 0);
-        return val;
+        return PlayerPrefs.GetInt("OPEN_LEVELS", 0);
     }
 
     void InitMapData()

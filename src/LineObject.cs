@@ -97,7 +97,7 @@ public class LineObject : MonoBehaviour {
             m_points[0].localPosition = new Vector3((int)m_points[0].localPosition.x, (int)m_points[0].localPosition.y, 0.0f);
             m_points[1].localPosition = new Vector3((int)m_points[1].localPosition.x, (int)m_points[1].localPosition.y, 0.0f);
 
-            Vector3 v1 = ((Vector3)(m_points[1].localPosition - m_points[0].localPosition)).normalized;
+            Vector3 v1 = (m_points[1].localPosition - m_points[0].localPosition).normalized;
 
             Vector3 p0 = m_points[0].position;
             Vector3 p1 = m_points[1].position;

@@ -63,7 +63,7 @@ public class MenuLevelsHandler : MonoBehaviour
 
     void BeginDo()
     {
-        TweenPosition tp = TweenPosition.Begin(level_obj, 0.5f, new Vector3(0,-21.0f, 0.0f));
+        TweenPosition.Begin(level_obj, 0.5f, new Vector3(0,-21.0f, 0.0f));
     }
 
     void CreateItem(object prm, string name, GameObject tmpl, string txtname, int score, bool isRed, bool isOpen, bool isOpenInHard)

@@ -27,7 +27,7 @@ public class WinMenuHandler : MonoBehaviour
 	private void  Start()
 	{
 		// постановка фрэйма соответствующего выигрышу
-		GameObject.Find("Frame").SendMessage("Change", (object)EScreenType.win);
+		GameObject.Find("Frame").SendMessage("Change", EScreenType.win);
 
 		// проигрываем мелодию победы
 		Gamehandler.This.PlayClip("Audio/win", false);

@@ -94,9 +94,7 @@ public class CrossObj
 
     public static CRect GetRect(Vector3 pos, float sharpness)
     {
-        CRect rect = new CRect(pos.x - (sharpness * 0.5f), pos.y - (sharpness * 0.5f), sharpness, sharpness);
-
-        return rect;
+        return new CRect(pos.x - (sharpness * 0.5f), pos.y - (sharpness * 0.5f), sharpness, sharpness);
     }
     #endregion
 

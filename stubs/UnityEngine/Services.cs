@@ -29,7 +29,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate;
         public static bool runInBackground;
-        public static string streamingAssetsPath { get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
     }
 
