@@ -147,7 +147,7 @@ public class BlinkiAI : AIBase
         // Speed rises by 0.5 per level index on top of Speed; CurrIndex 4 adds 2.
         Vector3 newpos = this.gameObject.transform.localPosition + (MoveDirection * Time.deltaTime * (Speed+ (Gamehandler.This.CurrIndex * 0.5f)));
         Ceil newceil = m_Map.GetCeil(newpos);
-        if (newceil != null && newceil.m_Walkable && m_CurrCeil.IsPossibleMove(Ceil.MosideByMovedir(MoveDirection)))
+        if (newceil != null && newceil.m_Walkable && m_CurrCeil.IsPossibleMove(Ceil.MoveSideByMoveDir(MoveDirection)))
         {
             Vector3 ceilcenter = newceil.GetPosition();
             // Snapping the cross-axis to the cell centre keeps the ghost on the lane line.

@@ -118,7 +118,7 @@ public class Ceil
     /// <summary>
     /// One step to detect possible move direction
     /// </summary>
-    public static MoveSide MosideByMovedir(Vector3 dir)
+    public static MoveSide MoveSideByMoveDir(Vector3 dir)
     {
 
         // x is checked first, so a diagonal vector gives left or right.

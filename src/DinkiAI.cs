@@ -237,7 +237,7 @@ public class DinkiAI : AIBase
 
         Ceil temp_ceil = m_Map.GetCeil(temp_pos);
 
-        if (temp_ceil != null && temp_ceil.m_Walkable && m_CurrCeil.IsPossibleMove(Ceil.MosideByMovedir(MoveDirection)))
+        if (temp_ceil != null && temp_ceil.m_Walkable && m_CurrCeil.IsPossibleMove(Ceil.MoveSideByMoveDir(MoveDirection)))
         {
             Vector3 pos_ceil = temp_ceil.GetPosition();
 

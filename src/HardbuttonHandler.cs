@@ -17,11 +17,11 @@ public class HardbuttonHandler : MonoBehaviour {
    internal void SetClick()
     {
         // Flips the stored flag and saves at once, then shows the matching on or off texture.
-        bool HM=(PlayerPrefs.GetInt("HARD_MODE_ON",0)!=0);
-        HM = !HM;
-        PlayerPrefs.SetInt("HARD_MODE_ON", HM ? 1 : 0);
+        bool hardMode=(PlayerPrefs.GetInt("HARD_MODE_ON",0)!=0);
+        hardMode = !hardMode;
+        PlayerPrefs.SetInt("HARD_MODE_ON", hardMode ? 1 : 0);
         PlayerPrefs.Save();
-        if (HM)
+        if (hardMode)
         {
             m_Texture.TextureName = "Maps/MapMenu/button_on";
         }
@@ -45,8 +45,8 @@ public class HardbuttonHandler : MonoBehaviour {
         else
         {
 
-            int val2 = PlayerPrefs.GetInt("HARD_MODE_ON", 0);
-            if (val2 != 0)
+            int hardMode = PlayerPrefs.GetInt("HARD_MODE_ON", 0);
+            if (hardMode != 0)
             {
                 m_Texture.TextureName = "Maps/MapMenu/button_on";
             }

@@ -42,9 +42,9 @@ public class HealthHandler : MonoBehaviour
     /// Must run before Start. life is the lives left after this loss. The game stays paused until
     /// ResumeGame in Update.
     /// </summary>
-    internal void Init(int life, MapHandler _m_Map)
+    internal void Init(int life, MapHandler _map)
     {
-        m_Map = _m_Map;
+        m_Map = _map;
         count = life;
         MoveObj.PauseGame();
     }

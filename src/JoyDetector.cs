@@ -16,7 +16,7 @@ public class JoyDetector : MonoBehaviour {
     /// <summary>
     /// Holds each direction seen in this round; it is cleared after all four appear.
     /// </summary>
-    Dictionary<string, int> dic = new Dictionary<string, int>();
+    Dictionary<string, int> seenDirections = new Dictionary<string, int>();
 
     void Start () {
         GameObject.Destroy(GameObject.Find("GUISettingsMain(Clone)"));
@@ -65,15 +65,15 @@ public class JoyDetector : MonoBehaviour {
 
         // Only a direction new to this round lowers count; with count 4 the step ends after up,
         // down, left and right each occur.
-        if (!dic.ContainsKey(str_dir))
+        if (!seenDirections.ContainsKey(str_dir))
         {
-            dic.Add(str_dir, 0);
+            seenDirections.Add(str_dir, 0);
             count--;
         }
 
-        if (dic.Count == 4)
+        if (seenDirections.Count == 4)
         {
-            dic.Clear();
+            seenDirections.Clear();
         }
 
         // The step ends by notifying Receiver, destroying itself, showing NextStep and detaching

@@ -54,32 +54,32 @@ public class LineObject : MonoBehaviour {
     /// </summary>
     void CheckPortal(LineObject[] lines, Dictionary<Point, CrossObj> map_cross)
     {        
-        foreach (LineObject m_Line in lines)
+        foreach (LineObject lineObj in lines)
         {
             // Left 
-            Point k = new Point(m_Line.m_points[0].localPosition);
+            Point k = new Point(lineObj.m_points[0].localPosition);
             if (!map_cross.ContainsKey(k))
             {
-                CRect rcl = CrossObj.GetRect(m_Line.m_points[0].localPosition);
-                Line l = m_Line.GetLine();
-                CrossObj co2 = new CrossObj();
-                co2.m_Pos = m_Line.m_points[0].localPosition;
-                co2.rc = rcl;
-                co2.m_Lines.Add(l);
-                map_cross.Add(k, co2);
+                CRect rcl = CrossObj.GetRect(lineObj.m_points[0].localPosition);
+                Line l = lineObj.GetLine();
+                CrossObj cross = new CrossObj();
+                cross.m_Pos = lineObj.m_points[0].localPosition;
+                cross.rc = rcl;
+                cross.m_Lines.Add(l);
+                map_cross.Add(k, cross);
             }
             // Right
-            k = new Point(m_Line.m_points[1].localPosition);
+            k = new Point(lineObj.m_points[1].localPosition);
             if (!map_cross.ContainsKey(k))
             {
-                CRect rcr = CrossObj.GetRect(m_Line.m_points[1].localPosition);
+                CRect rcr = CrossObj.GetRect(lineObj.m_points[1].localPosition);
 
-                Line l = m_Line.GetLine();
-                CrossObj co2 = new CrossObj();
-                co2.m_Pos = m_Line.m_points[1].localPosition;
-                co2.rc = rcr;
-                co2.m_Lines.Add(l);
-                map_cross.Add(k, co2);
+                Line l = lineObj.GetLine();
+                CrossObj cross = new CrossObj();
+                cross.m_Pos = lineObj.m_points[1].localPosition;
+                cross.rc = rcr;
+                cross.m_Lines.Add(l);
+                map_cross.Add(k, cross);
             }
         }
     }

@@ -63,8 +63,8 @@ public class Locale
         m_Locales.Clear();
         var loc = GetShortLocale(m_CurrLang);
         Debug.Log("locales/" + loc);
-        var txt_ast = (TextAsset)Resources.Load("locales/"+loc);
-        Parse(txt_ast.text);
+        var asset = (TextAsset)Resources.Load("locales/"+loc);
+        Parse(asset.text);
     }
 
     private static SystemLanguage GetLocaleFromMap(SystemLanguage lng)
@@ -100,14 +100,14 @@ public class Locale
     /// </summary>
     private static void Parse(string txt)
     {
-        var stxt = txt.Replace("\r\n", "#");
-        var pare = stxt.Split(new char[]{'#'});
-        for (int i = 0; i < pare.Length; i++)
+        var joined = txt.Replace("\r\n", "#");
+        var lines = joined.Split(new char[]{'#'});
+        for (int i = 0; i < lines.Length; i++)
         {
-            var mmm = pare[i].Split(new char[] {';'}, 2);
-            if (mmm == null || mmm.Length < 2) continue;
-            var id = int.Parse(mmm[0].Trim());
-            var text = mmm[1].Replace("{\"", string.Empty);
+            var fields = lines[i].Split(new char[] {';'}, 2);
+            if (fields == null || fields.Length < 2) continue;
+            var id = int.Parse(fields[0].Trim());
+            var text = fields[1].Replace("{\"", string.Empty);
             text = text.Replace("\"}", string.Empty);
             if (!m_Locales.ContainsKey(id))
             {

@@ -112,14 +112,14 @@ public class MapMenuHandler : MonoBehaviour
             m_Back480.gameObject.SetActive(false);
 
             m_LvlMenu = Gamehandler.This.InstantiatePrefab("GUILevelMenu");
-            var m_MenuLvl = m_LvlMenu.GetComponent<MenuLevelsHandler>();
+            var menuLvl = m_LvlMenu.GetComponent<MenuLevelsHandler>();
             var op = Gamehandler.This.GetOpenLevels();
             string prefabname = m_Maps[lvl].m_LocationsName;
             if(lvl<op && op<m_Maps.Length)
             {
                 prefabname = m_Maps[lvl].m_LocationsName;
             }
-            m_MenuLvl.Init(m_Maps[lvl], prefabname, gameObject, OnCloseLvlMenu);
+            menuLvl.Init(m_Maps[lvl], prefabname, gameObject, OnCloseLvlMenu);
         }
     }
 

@@ -23,9 +23,9 @@ public class MenuLevelsHandler : MonoBehaviour
 
     [SerializeField]
     GameObject level_obj;
-    internal void Init(MapInfo m_map, string map_name, GameObject menu_parent, System.EventHandler ev)
+    internal void Init(MapInfo map_info, string map_name, GameObject menu_parent, System.EventHandler ev)
     {
-        m_MapInf = m_map;
+        m_MapInf = map_info;
         m_Event = ev;
         var prefabname = "LevelsMenu/bg/" + map_name;
         m_Bg800.TextureName=m_Bg480.TextureName = prefabname;
@@ -35,9 +35,9 @@ public class MenuLevelsHandler : MonoBehaviour
         // afterwards.
         tmpl.SetActive(true);
         var isHardMode = (PlayerPrefs.GetInt("HARD_MODE_ON", 0) != 0);
-        for (int i = 0; i < m_map.m_desc.Length; i++)
+        for (int i = 0; i < map_info.m_desc.Length; i++)
         {
-            var prog_str = Gamehandler.This.GetMapProgress(m_map.m_desc[i]);
+            var prog_str = Gamehandler.This.GetMapProgress(map_info.m_desc[i]);
             Debug.Log(prog_str);
             var progress = MapProgress.GetProgressFromStr(prog_str);
             int score = 0;
@@ -48,7 +48,7 @@ public class MenuLevelsHandler : MonoBehaviour
                 else score = progress.scores;
             }
 
-            CreateItem(m_map.m_desc[i], i+"_MapInfo", tmpl, m_map.m_LocationsName, score, isHardMode,
+            CreateItem(map_info.m_desc[i], i+"_MapInfo", tmpl, map_info.m_LocationsName, score, isHardMode,
                 progress != null && progress.isOpen, progress != null && progress.isOpenInHard);
         }
         tmpl.SetActive(false);

@@ -10,7 +10,7 @@ public class PacmanHandler : MoveObj
 
     void OnJoystick(Vector3 dir)
     {
-        m_WantedDirection = Ceil.MosideByMovedir(dir);
+        m_WantedDirection = Ceil.MoveSideByMoveDir(dir);
     }
 
     protected override void Think()

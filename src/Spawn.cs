@@ -11,13 +11,13 @@ class Spawn
     MapHandler map;
     Transform tr;
     EAIType m_Aitp = EAIType.self;
-    internal Spawn(MobsHolder m_Mobs, EAIType tp, float tm, UIAtlas _Atlas, Transform _tr, MapHandler _map)
+    internal Spawn(MobsHolder _mobs, EAIType tp, float tm, UIAtlas _Atlas, Transform _tr, MapHandler _map)
     {
         tr = _tr;
         map = _map;
         time_wait = tm;
         m_Aitp = tp;
-        holder = m_Mobs;
+        holder = _mobs;
         atlas = _Atlas;
     }
     internal void ActionDo()
