@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The screens of issue 4, driven through the host's scene as a player would.</summary>
+/// <summary>The menus and screens, driven through the host's scene as a player would.</summary>
 public class MenuTests
 {
     /// <summary>Prefs of a game started before: this version, and map records by index ("" or none: no record).</summary>
